@@ -77,17 +77,16 @@ public class KBpCajef : IKBpCajef, Midas.IAppServer, IDisposable
         {
             throw new COMException(fault.Message);
         }
-        catch (CommunicationException)
+        catch (CommunicationException e)
         {
             InicializaServer();
-            object dr = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-            return dr == null ? DBNull.Value : dr;
+            // No reenvia el delta: el servidor pudo haberlo aplicado ya
+            throw new COMException(e.GetType().FullName + Message);
         }
-        catch (TimeoutException)
+        catch (TimeoutException e)
         {
             InicializaServer();
-            object dr = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-            return dr == null ? DBNull.Value : dr;
+            throw new COMException(e.GetType().FullName + Message);
         }
         catch (Exception ex)
         {
@@ -473,23 +472,16 @@ public class KBpCajef : IKBpCajef, Midas.IAppServer, IDisposable
         {
             throw new COMException(fault.Message);
         }
-        catch (CommunicationException)
+        catch (CommunicationException e)
         {
             InicializaServer();
-            object[] arrIN = (object[])pDataIN;
-            object[] arrOUT;
-            int result = com.EjecutarSQL(arrIN, out arrOUT, out pStError);
-            pDataOUT = arrOUT;
-            return result;
+            // No repite la sentencia: el servidor pudo haberla ejecutado ya
+            throw new COMException(e.GetType().FullName + "  " + Message);
         }
-        catch (TimeoutException)
+        catch (TimeoutException e)
         {
             InicializaServer();
-            object[] arrIN = (object[])pDataIN;
-            object[] arrOUT;
-            int result = com.EjecutarSQL(arrIN, out arrOUT, out pStError);
-            pDataOUT = arrOUT;
-            return result;
+            throw new COMException(e.GetType().FullName + "  " + Message);
         }
         catch (Exception ex)
         {

@@ -190,11 +190,17 @@ namespace KBpCajefBD.Tests
             // Con reintento: se conecta, ingresa de nuevo y repite la llamada
             object parametros = "";
             Assert.Equal("SELECT 1", registros.AS_GetRecords("dsp", -1, out cuenta, 0, "SELECT 1", ref parametros, ref ownerData));
+            // Cambios y SQL: se conecta e ingresa de nuevo, pero no los repite (el servidor pudo haberlos aplicado)
+            string inactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+            COMException ex = Assert.Throws<COMException>(() => cambios.AS_ApplyUpdates("dsp", "delta", 0, out cuenta, ref ownerData));
+            Assert.Equal("System.TimeoutException" + inactividad, ex.Message);
             Assert.Equal(DBNull.Value, cambios.AS_ApplyUpdates("dsp", "delta", 0, out cuenta, ref ownerData));
+            ex = Assert.Throws<COMException>(() => sql.EjecutarSQL(new object[] { "UPDATE T" }, out datos, out error));
+            Assert.Equal("System.TimeoutException  " + inactividad, ex.Message);
             Assert.Equal(0, sql.EjecutarSQL(new object[] { "UPDATE T" }, out datos, out error));
             // Sin reintento
-            COMException ex = Assert.Throws<COMException>(() => generico.Generic(new object[] { "a" }, out datos));
-            Assert.Equal("System.TimeoutExceptionEl tiempo de inactividad ha sido superado, por favor ingrese nuevamente", ex.Message);
+            ex = Assert.Throws<COMException>(() => generico.Generic(new object[] { "a" }, out datos));
+            Assert.Equal("System.TimeoutException" + inactividad, ex.Message);
             // Ingreso rechazado al reconectar
             ex = Assert.Throws<COMException>(() => rechazado.AS_GetRecords("dsp", -1, out cuenta, 0, "SELECT 1", ref parametros, ref ownerData));
             Assert.Equal("Usuario vacio: ingreso rechazado", ex.Message);
