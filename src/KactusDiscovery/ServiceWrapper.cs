@@ -9,9 +9,10 @@ namespace KactusDiscovery
 
         public ServiceWrapper(string valueA, string valueB)
         {
-            // NetTcpBinding da la sesion que pide el contrato (SessionMode.Required)
+            // NetTcpBinding da la sesion que pide el contrato (SessionMode.Required);
+            // la seguridad de transporte cifra y autentica (Windows) el canal
             EndpointAddress direccion = new EndpointAddress(string.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, typeof(T).Name));
-            Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), direccion).CreateChannel();
+            Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), direccion).CreateChannel();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace KBpCajefServer
         public static ServiceHost Abrir(string host, string port)
         {
             ServiceHost servicio = new ServiceHost(typeof(KBpCajefWCF));
-            servicio.AddServiceEndpoint(typeof(IKBpCajefWCF), new NetTcpBinding(SecurityMode.None), string.Format("net.tcp://{0}:{1}/IKBpCajefWCF", host, port));
+            servicio.AddServiceEndpoint(typeof(IKBpCajefWCF), new NetTcpBinding(SecurityMode.Transport), string.Format("net.tcp://{0}:{1}/IKBpCajefWCF", host, port));
             servicio.Open();
             return servicio;
         }
