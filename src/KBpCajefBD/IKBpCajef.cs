@@ -8,7 +8,7 @@ namespace KBpCajefBD
     public interface IKBpCajef
     {
         // Set Service Host Configuration
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
 
         // Login Programa
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);

@@ -18,7 +18,7 @@ public class KBpCajef : IKBpCajef, Midas.IAppServer, IDisposable
     String Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
     Object g_data_in, g_data_out;
     String g_Txterror;
-    String g_valueA, g_valueB;
+    String g_host, g_port;
 
     #region IKBpCajef Members
 
@@ -31,17 +31,17 @@ public class KBpCajef : IKBpCajef, Midas.IAppServer, IDisposable
     #region "Facilitar Reconexion y Configuracion del Service Host"
     private void InicializaServer()
     {
-        Set_Appserver(g_valueA,g_valueB);
+        Set_Appserver(g_host,g_port);
         if (ProgramLogin(g_data_in,out g_data_out,out g_Txterror) == 1)
             throw new COMException(g_Txterror);
     }
-    public void Set_Appserver(string valueA, string valueB)
+    public void Set_Appserver(string host, string port)
     {
         // Guarda Credenciales
-        g_valueA = valueA;
-        g_valueB = valueB;
+        g_host = host;
+        g_port = port;
         // Conecta a WCF
-        com = new ServiceWrapper<IKBpCajefWCF>(valueA, valueB).Channel;
+        com = new ServiceWrapper<IKBpCajefWCF>(host, port).Channel;
     }
     #endregion
 
