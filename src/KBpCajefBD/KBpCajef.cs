@@ -413,8 +413,7 @@ public class KBpCajef : IKBpCajef, Midas.IAppServer, IDisposable
         try
         {
             object[] arrIN = (object[])pDataIN;
-            int result = com.GenerarRMT(arrIN);
-            return result;
+            return com.GenerarRMT(arrIN);
         }
         catch (FaultException fault)
         {
