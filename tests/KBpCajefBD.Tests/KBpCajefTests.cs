@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using KBpCajefServer;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 namespace KBpCajefBD.Tests
 {
@@ -35,6 +39,16 @@ namespace KBpCajefBD.Tests
         }
     }
 
+    // El reinicio va al final: despues de el, el listener net.tcp de Mono a veces pierde una conexion nueva
+    public class ReinicioAlFinal : ITestCaseOrderer
+    {
+        public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.Name == "TrasReiniciarElServidor");
+        }
+    }
+
+    [TestCaseOrderer("KBpCajefBD.Tests.ReinicioAlFinal", "KBpCajefBD.Tests")]
     public class KBpCajefTests : IClassFixture<Servidor>
     {
         private Servidor servidor;
