@@ -44,7 +44,7 @@ namespace KBpCajefBD.Tests
     {
         public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase
         {
-            return testCases.OrderBy(t => t.TestMethod.Method.Name == "TrasReiniciarElServidor");
+            return testCases.OrderBy(t => t.TestMethod.Method.Name == nameof(KBpCajefTests.TrasReiniciarElServidor));
         }
     }
 
